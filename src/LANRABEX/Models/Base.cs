@@ -1,0 +1,9 @@
+using LANRABEX;
+using Newtonsoft.Json;
+
+namespace LANRABEX
+{
+    public class Base
+    {
+    }
+}
