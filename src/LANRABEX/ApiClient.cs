@@ -33,7 +33,7 @@ namespace LANRABEX
           object body = null)
         {
 
-            string requestUrl = new Uri(BaseUrl + endpoint).ToString();
+            string requestUrl = new Uri(BaseUrl + endpoint.TrimStart('/')).ToString();
             method = method ?? HttpMethod.Get;
 
             // Create HTTPWebrequest
