@@ -1,5 +1,5 @@
 // Stand-in do servidor da API LANRABEX (https://www.apilanrabex.com), que não pode ser alcançado aqui.
-// Serve em memória os caminhos de src/LANRABEX/EndPoints/EndPointsEnpoints.cs, para o exemplo e os testes.
+// Serve em memória os caminhos de src/LANRABEX/EndPoints/EndPoints.cs, para o exemplo e os testes.
 // Uso: dotnet run --project stubs/LanraBexApi -- http://127.0.0.1:5080/
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
