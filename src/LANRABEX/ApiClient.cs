@@ -38,7 +38,7 @@ namespace LANRABEX
 
             // Create HTTPWebrequest
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-            var httpWebRequest = (HttpWebRequest)WebRequest.CreateHttp(requestUrl);
+            var httpWebRequest = WebRequest.CreateHttp(requestUrl);
             httpWebRequest.Method = method.ToString();
             httpWebRequest.ContentType = "application/json";
             httpWebRequest.Headers.Add("X-AdminUser-Email", this.email);
@@ -65,8 +65,7 @@ namespace LANRABEX
             }
             catch
             {
-                dynamic respostaSemText = JsonConvert.DeserializeObject<T>(responseString);
-                return respostaSemText;
+                return JsonConvert.DeserializeObject<T>(responseString);
             }
 
 

@@ -114,8 +114,7 @@ namespace LANRABEX
 
             if (totalValue.HasValue)
             {
-                decimal valueNonnull = (decimal)totalValue;
-                TotalValue = valueNonnull;
+                TotalValue = totalValue.Value;
             }
         }
     }

@@ -99,7 +99,7 @@ namespace LANRABEX
             {
                 if (splits == null || splits < 1) throw new ArgumentNullException($"Splits (parcelas) deve ser maior que 0 em caso de {paymethodType}");
                 if (bin == null || bin.Length != 6) throw new ArgumentOutOfRangeException("Bin deve ser informado quando o tipo de pagamento é cartão.");
-                Splits = (int)splits;
+                Splits = splits;
                 Bin = bin;
             }
             else
