@@ -31,9 +31,9 @@ namespace LANRABEX
             Mostrar("EnviarTotalDia", client.compras.EnviarTotalDia(1, 26.00m, DateTime.Now));
         }
 
-        static void Mostrar(string job, object resposta)
+        static void Mostrar(string operacao, object resposta)
         {
-            Console.WriteLine($"{job}: {JsonConvert.SerializeObject(resposta)}");
+            Console.WriteLine($"{operacao}: {JsonConvert.SerializeObject(resposta)}");
         }
     }
 }
